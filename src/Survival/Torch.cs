@@ -47,6 +47,7 @@ namespace Survival {
 		public void ResetTorch(float time)
 		{
 			torchTimer = torchTime = time;
+			lightIntensity = maxLightIntensity;
 			light.intensity = maxLightIntensity;
 			flame.emissionRate = flameRate;
 			lightIntensitySpeed = 0f;
