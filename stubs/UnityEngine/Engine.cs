@@ -221,7 +221,7 @@ namespace UnityEngine
         /// <summary>
         /// The active objects of the scene, parents before their children.
         /// </summary>
-        public static IEnumerable<GameObject> Objects()
+        internal static IEnumerable<GameObject> Objects()
         {
             return roots.ToList().SelectMany(Walk);
         }
