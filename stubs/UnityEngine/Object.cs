@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -230,7 +231,7 @@ namespace UnityEngine
             var found = new List<T>();
             foreach (GameObject go in Engine.Walk(this))
             {
-                found.AddRange(go.components.FindAll(c => c is T).ConvertAll(c => (T)(object)c));
+                found.AddRange(go.components.OfType<T>());
             }
             return found.ToArray();
         }
