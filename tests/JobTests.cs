@@ -317,6 +317,9 @@ public class JobTests
         Assert.Equal(1f, Player.Satiety);
         Assert.Equal(Game.GameState.Game, Game.Instance.state);
         Assert.True(MusicPlayer.Instance.source.isPlaying);
+        Player.GetHit(100f);
+        Do("click health", "frames 190");
+        Assert.Equal(Game.GameState.Lose, Game.Instance.state);
     }
 
     [Fact]

@@ -448,8 +448,9 @@ namespace Survival{
 		}
 
 		/// <summary>
-		/// Always restores Game state and music, whatever the ad result; a full heal comes only on
-		/// Finished. The state None set first is overwritten at the end.
+		/// Always restores Game state (Action once dead, so the Lose countdown goes on) and music,
+		/// whatever the ad result; a full heal comes only on Finished. The state None set first is
+		/// overwritten at the end.
 		/// </summary>
 		private void HealthCallbackhanler(ShowResult result) {
 			switch (result)
@@ -464,7 +465,7 @@ namespace Survival{
 			case ShowResult.Failed:
 				break;
 			}
-			Game.Instance.state = Game.GameState.Game;
+			Game.Instance.state = isDead ? Game.GameState.Action : Game.GameState.Game;
 			MusicPlayer.Instance.Play();
 		}
 		
@@ -483,7 +484,7 @@ namespace Survival{
 			case ShowResult.Failed:
 				break;
 			}
-			Game.Instance.state = Game.GameState.Game;
+			Game.Instance.state = isDead ? Game.GameState.Action : Game.GameState.Game;
 			MusicPlayer.Instance.Play();
 		}
 		

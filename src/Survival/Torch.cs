@@ -26,8 +26,8 @@ namespace Survival {
 		void FixedUpdate () {
 			if (Game.Instance.state == Game.GameState.Game) {
 				// Counts down in fixed steps only during Game state, so pausing stops the burn.
-				// After expiry, the flame emission fades with SmoothDamp, and once intensity falls
-				// under 0.2 the torch snaps fully off.
+				// After expiry, the light and the flame emission fade with SmoothDamp, and once
+				// intensity falls under 0.2 the torch snaps fully off.
 				if (torchTimer > 0f) {
 					torchTimer -= Time.fixedDeltaTime;
 				} else if (!off) {
@@ -38,7 +38,7 @@ namespace Survival {
 						value = 0f;
 						off = true;
 					}
-					light.intensity = 0f;
+					light.intensity = lightIntensity;
 					flame.emissionRate = value * flameRate;
 				}
 			}
