@@ -114,7 +114,7 @@ namespace Survival
             int counter = 0; 
             foreach (KeyValuePair<Items.ItemTipe, int> pair in item.itemIngredients)
             {
-                GameObject itemGO = (GameObject)Instantiate(prefabs[pair.Key]);
+                GameObject itemGO = Instantiate(prefabs[pair.Key]);
                 RectTransform itemTransform = itemGO.GetComponent<RectTransform>();
                 itemTransform.parent = field;
                 itemTransform.localScale = Vector3.one;
@@ -154,7 +154,7 @@ namespace Survival
                 // Types with zero or no entry get no slot and take no grid cell.
                 if (playerBag.items.ContainsKey(pair.Key) && playerBag.items[pair.Key] > 0)
                 {
-                    GameObject go = (GameObject)Instantiate(pair.Value);
+                    GameObject go = Instantiate(pair.Value);
                     RectTransform rt = go.GetComponent<RectTransform>();
                     rt.parent = BagItems;
                     rt.localScale = Vector3.one;

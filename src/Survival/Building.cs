@@ -70,7 +70,7 @@ namespace Survival
 
                     if (item == null)
                     {
-                        GameObject newItem = (GameObject)GameObject.Instantiate(bonfireHighlightedPref);
+                        GameObject newItem = GameObject.Instantiate(bonfireHighlightedPref);
                         newItem.name = "___BonfireHighlighted";
                         item = newItem.transform;
                         itemRenderers = newItem.GetComponentsInChildren<MeshRenderer>();
@@ -120,7 +120,7 @@ namespace Survival
         {
             if (isOK)
             {
-                GameObject bonfireNew = (GameObject)GameObject.Instantiate(bonfirePref, item.position, item.rotation);
+                GameObject bonfireNew = GameObject.Instantiate(bonfirePref, item.position, item.rotation);
                 bonfireNew.name = "___Bonfire";
                 GameObject.Destroy(item.gameObject);
                 Game.Instance.OnStopBuildingButton();

@@ -298,7 +298,7 @@ namespace Survival{
 					if (currentArrow != null) {
 						Destroy(currentArrow.gameObject);
 					}
-					GameObject arrow = Instantiate(arrowPref, arrowPos.position, arrowPos.rotation) as GameObject;
+					GameObject arrow = Instantiate(arrowPref, arrowPos.position, arrowPos.rotation);
 					arrow.transform.parent = arrowPos;
 					currentArrow = arrow.GetComponent<Arrow>();
 				}
