@@ -328,8 +328,8 @@ namespace Example
             building.bonfirePref = Prefab(new GameObject("bonfire", typeof(MeshRenderer)));
             building.bonfireHighlightedPref = Prefab(new GameObject("bonfireHighlighted", typeof(MeshRenderer)));
 
-            Thing("ground", 0f, 0f, 11, 1000f).transform.position = new Vector3(0f, -1000f, 0f);
-            Thing("cliff", 10f, 10f, 11, 1.5f);
+            Thing("ground", 0f, 0f, building.terrainLayer, 1000f).transform.position = new Vector3(0f, -1000f, 0f);
+            Thing("cliff", 10f, 10f, building.terrainLayer, 1.5f);
             GameObject meat = Prefab(Pickup("meat", 0f, "Food", typeof(Food)));
             GameObject wood = Prefab(Pickup("wood", 0f, "Wood"));
             foreach (string name in new[] { "wolf", "deer" })
